@@ -394,6 +394,9 @@ public class SDKManager : MonoBehaviour
     void GetMessage_QK_UserInfo(string str)
     {
         string[] strArray = str.Split(' ');
+        Uid = strArray[0];
+        Token = strArray[1];
+        UserName = strArray[2];
     }
 
     void GetMessage_QK_UserBindInfo(string str)
