@@ -5,13 +5,9 @@ public class ChongZhiData
 {
     private Dictionary<string, string[]> table = Common.LoadTable("ChongZhi");
 
-    private static ChongZhiData _instance;
+    private static ChongZhiData _instance = new ChongZhiData();
     public static ChongZhiData GetInstance()
     {
-        if (_instance == null)
-        {
-            _instance = new ChongZhiData();
-        }
         return _instance;
     }
 

@@ -11,9 +11,7 @@ public class Common
         connectUI?.SetActive(show);
     }
 
-    /// <summary>
-    /// Reads a tab-separated table from Resources; the first line holds the column names, rows are keyed by their first cell.
-    /// </summary>
+    // A tab-separated table under the column names of its first line, its rows keyed by their first cell.
     public static Dictionary<string, string[]> LoadTable(string name)
     {
         Dictionary<string, string[]> rows = new Dictionary<string, string[]>();

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 
 public class Game : MonoBehaviour
 {
-    public string loginInIP; //登录服务器地址
+    public string loginInIP;
     public string orderUrl;
-    public string serverUrl; //协议通知地址
+    public string serverUrl;
     public string Gid;
     public int ServerID;
 

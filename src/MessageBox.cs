@@ -8,9 +8,7 @@ public class MessageBox
         return _instance;
     }
 
-    /// <summary>
-    /// Shows text in a box under parent; a click on the box (its ENTER button) hides it and sends msgName to target.
-    /// </summary>
+    // A click on the box (its ENTER button) hides it and sends msgName to target.
     public void ShowMessageBox(MessageBoxType type, GameObject parent, string msgName, GameObject target, string text)
     {
         GameObject box = new GameObject("MessageBox");

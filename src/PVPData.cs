@@ -4,13 +4,9 @@ public class PVPData
 {
     private Dictionary<string, string[]> tianTi = Common.LoadTable("TianTi");
 
-    private static PVPData _instance;
+    private static PVPData _instance = new PVPData();
     public static PVPData GetInstance()
     {
-        if (_instance == null)
-        {
-            _instance = new PVPData();
-        }
         return _instance;
     }
 

@@ -10,9 +10,7 @@ public class ProtocolMessage
         return _instance;
     }
 
-    /// <summary>
-    /// Posts the message's public fields as a form to the game server; the answer is not awaited.
-    /// </summary>
+    // Posts the message's public fields as a form to the game server; the answer is not awaited.
     public void Notice(ProtocolReflective msg)
     {
         WWWForm form = new WWWForm();

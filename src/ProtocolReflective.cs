@@ -1,6 +1,4 @@
-/// <summary>
-/// A protocol message: ProtocolMessage sends its public fields.
-/// </summary>
+// A protocol message: ProtocolMessage sends its public fields.
 public class ProtocolReflective
 {
     public int CMD;

@@ -64,7 +64,7 @@ namespace UnityEngine
         }
     }
 
-    /// The host: runs frames (pending Starts, then coroutines whose wait is over) until the condition holds or time runs out.
+    // The host: runs frames (pending Starts, then coroutines whose wait is over) until the condition holds or time runs out.
     public static class Engine
     {
         internal static readonly List<MonoBehaviour> starting = new();
@@ -103,7 +103,7 @@ namespace UnityEngine
         public void AddField(string fieldName, int value) => AddField(fieldName, value.ToString());
     }
 
-    /// A real HTTP form POST.
+    // A real HTTP form POST.
     public class WWW : YieldInstruction
     {
         static readonly HttpClient client = new();
@@ -126,16 +126,16 @@ namespace UnityEngine
         }
     }
 
-    public enum SystemLanguage { Unknown, English }
+    public enum SystemLanguage { English }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
         public static string loadedLevelName { get; internal set; }
-        public static SystemLanguage systemLanguage => Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "en" ? SystemLanguage.English : SystemLanguage.Unknown;
+        public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static string version => typeof(Application).Assembly.GetName().Version.ToString();
         public static NetworkReachability internetReachability => NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
-        /// Drops every object not kept by DontDestroyOnLoad; the new scene's objects are the host's to build.
+        // Drops every object not kept by DontDestroyOnLoad; the new scene's objects are the host's to build.
         public static void LoadLevel(string name) { GameObject.all.RemoveAll(g => !g.kept); loadedLevelName = name; }
     }
 
