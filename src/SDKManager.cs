@@ -417,9 +417,9 @@ public class SDKManager : MonoBehaviour
     void GetMessage_QK_Pay_Success(string str)
     {
         // The amount is the second space-separated field; double.Parse throws on a missing or
-        // non-numeric value and follows the current culture.
+        // non-numeric value; the SDK writes a dot as the decimal point whatever the device's culture.
         string[] strArray = str.Split(' ');
-        double amount = (double.Parse(strArray[1]));
+        double amount = (double.Parse(strArray[1], System.Globalization.CultureInfo.InvariantCulture));
         SDKManager.PayInfo(amount);
     }
 

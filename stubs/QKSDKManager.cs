@@ -34,7 +34,7 @@ public class QKSDKManager
     public void Pay(string orderSubject, string productOrderId, string extrasParams, string goodsId, string roleId, string roleName, string roleLevel, string serverId, string vipLevel, double amount, string currency, string extra)
     {
         Keep("Pay", orderSubject, productOrderId, extrasParams, goodsId, roleId, roleName, roleLevel, serverId, vipLevel, amount, currency, extra);
-        Send(Paid ? "Pay_Success" : "Pay_Fail", productOrderId + " " + amount);
+        Send(Paid ? "Pay_Success" : "Pay_Fail", productOrderId + " " + amount.ToString(CultureInfo.InvariantCulture));
     }
 
     public void GetAllInfo()
