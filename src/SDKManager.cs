@@ -172,14 +172,11 @@ public class SDKManager : MonoBehaviour
     IEnumerator SendBuyGoodsMsg(string product_id, int itemId)
     {
         WWWForm form = new WWWForm();
-        int from = 1;
         form.AddField("pid", Game.GetInstance().Pid);
         form.AddField("sid", Game.GetInstance().ServerID);
         form.AddField("product_id", product_id);
-        form.AddField("os", from);
-        string url;
-        url = Game.GetInstance().orderUrl;
-        WWW www = new WWW(url, form);
+        form.AddField("os", 1);
+        WWW www = new WWW(Game.GetInstance().orderUrl, form);
         bool isDone = false;
         float elapseTime = 0.0f;
         
@@ -419,7 +416,7 @@ public class SDKManager : MonoBehaviour
         // The amount is the second space-separated field; double.Parse throws on a missing or
         // non-numeric value; the SDK writes a dot as the decimal point whatever the device's culture.
         string[] strArray = str.Split(' ');
-        double amount = (double.Parse(strArray[1], System.Globalization.CultureInfo.InvariantCulture));
+        double amount = double.Parse(strArray[1], System.Globalization.CultureInfo.InvariantCulture);
         SDKManager.PayInfo(amount);
     }
 
@@ -574,10 +571,7 @@ public class SDKManager : MonoBehaviour
         {
             form.AddField("vNetwork", "0");
         }
-        string url = string.Empty;
-
-        url = Game.GetInstance().loginInIP + "/devicelogin/";
-        WWW www = new WWW(url, form);
+        WWW www = new WWW(Game.GetInstance().loginInIP + "/devicelogin/", form);
         yield return www;
     } 
 
